@@ -1,0 +1,83 @@
+using Android;
+using Android.Content;
+using Android.Content.PM;
+using Android.App;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Graphics;
+using Org.Json;
+using Android.Gms.Ads;
+using Plugin.Connectivity;
+using FenvaTra.Class;
+using Android.Net;
+
+namespace FenvaTra.Activities
+{
+    /// <summary>
+    /// Launcher entry point: the main screen opens only after the device identifier has been read
+    /// into Utility.IMEI.
+    /// </summary>
+    [Activity(Label = "FenvaTra", MainLauncher = true)]
+    public class ActivityStarter : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Utility.con = this;
+            // Below API 23 the permission is granted at install time, so the identifier is read
+            // straight away.
+            if ((int)Build.VERSION.SdkInt >= 23)
+            {
+                if (CheckSelfPermission(Manifest.Permission.ReadPhoneState) != Permission.Granted)
+                {
+                    int REQUEST_LOCATION = 0;
+                    string[] PERMISSIONS_LOCATION = { Manifest.Permission.ReadPhoneState };
+                    RequestPermissions(PERMISSIONS_LOCATION, REQUEST_LOCATION);
+                }
+           
+                else {
+                    getdeviceid();
+                }
+            }
+            else {
+                getdeviceid();
+            }
+        }
+
+        void getdeviceid() {
+            Android.Telephony.TelephonyManager tMgr = (Android.Telephony.TelephonyManager)GetSystemService(Context.TelephonyService);
+            Utility.IMEI = tMgr.GetDeviceId(0);
+            StartActivity(typeof(MainActivity));
+        }
+
+        /// <summary>
+        /// The grant array is ignored and the permission rechecked directly, so a denial keeps
+        /// re-prompting until the user allows it.
+        /// </summary>
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+            if (CheckSelfPermission(Manifest.Permission.ReadPhoneState) != Permission.Granted)
+            {
+                Toast.MakeText(this, "Please allow permission first", ToastLength.Long).Show();
+                int REQUEST_LOCATION = 0;
+                string[] PERMISSIONS_LOCATION = { Manifest.Permission.ReadPhoneState };
+                RequestPermissions(PERMISSIONS_LOCATION, REQUEST_LOCATION);
+            }
+          else
+            {
+               
+                getdeviceid();
+            }
+            
+        }
+
+        public override void OnBackPressed()
+        {
+            // Closes every activity in this task, so back from the start screen exits the app.
+            this.FinishAffinity();
+        }
+    }
+}

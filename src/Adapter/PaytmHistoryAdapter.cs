@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using FenvaTra.Model;
+
+namespace FenvaTra.Adapter
+{
+    class PaytmHistoryAdapter :BaseAdapter
+    {
+        Context context;
+        List<PaytmModel> _catList;
+        Activity _activity;
+        public PaytmHistoryAdapter(Context context, List<PaytmModel> catList, Activity activity)
+        {
+            this.context = context;
+            _catList = catList;
+            _activity = activity;
+        }
+
+        public override Java.Lang.Object GetItem(int position)
+        {
+            return position;
+        }
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var layoutInflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
+            var view = layoutInflater.Inflate(Resource.Layout.PaytmList, parent, false);
+            var text = view.FindViewById<TextView>(Resource.Id.txtRAmt);
+            var txt = view.FindViewById<TextView>(Resource.Id.txtMbNo);
+            var txtst = view.FindViewById<TextView>(Resource.Id.txtStatus);
+            var txtdt = view.FindViewById<TextView>(Resource.Id.txtDate);
+            bool Givenbool = _catList[position].IsGiven;
+            DateTime dt = DateTime.ParseExact(_catList[position].Date, "dd-MM-yyyy hh:mm tt", null);
+            if (Givenbool)
+            {
+                txtst.Text = "Success";
+            }
+            else
+            {
+                txtst.Text = "Pending";
+            }
+
+            txtdt.Text= dt.ToString();
+            text.Text = _catList[position].ReqstAmt.ToString();
+            txt.Text = _catList[position].No.ToString();
+            return view;
+        }
+        public override int Count
+        {
+            get { return _catList.Count; }
+        }
+    }
+    class PaytmHistoryAdapterViewHolder : Java.Lang.Object
+    {
+        public PaytmHistoryAdapterViewHolder()
+        {
+        }
+    }
+}

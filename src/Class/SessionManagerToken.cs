@@ -1,0 +1,74 @@
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.Net;
+using Android.Util;
+using Java.Util;
+using Org.Json;
+using System.Linq;
+using System.Text;
+
+namespace FenvaTra.Class
+{
+    public class SessionManagerToken
+    {
+        // Shared Preferences reference
+        ISharedPreferences pref;
+
+        // Editor reference for Shared preferences
+        ISharedPreferencesEditor editor;
+
+        // Context
+        Context context;
+
+        // Shared pref mode
+        int PRIVATE_MODE = 0;
+
+        // Sharedpref file name
+        private static string PREF_NAME = "tokenFenvaTrainfo";
+
+        // All Shared Preferences Keys
+        private static string KEY_RANDOMKEY = "randomkeyFenvaTra";
+        private static string KEY_TOKEN = "FenvaTratoken";
+        // Constructor
+        public SessionManagerToken(Context context)
+        {
+            this.context = context;
+            pref = this.context.GetSharedPreferences(PREF_NAME, 0);
+            editor = pref.Edit();
+        }
+
+
+        public void setRandomKey(string key)
+        {
+            editor.PutString(KEY_RANDOMKEY, key);
+            editor.Commit();
+        }
+        public string getRandomKey()
+        {
+            string userName = pref.GetString(KEY_RANDOMKEY, "");
+            return userName;
+        }
+        public void setToken(string key)
+        {
+            editor.PutString(KEY_TOKEN, key);
+            editor.Commit();
+        }
+        public string getToken()
+        {
+            string userName = pref.GetString(KEY_TOKEN, "");
+            return userName;
+        }
+
+        /**
+         * Clear session details
+         * */
+        public void clearSession()
+        {
+            // Clearing all data from Shared Preferences
+            editor.Clear();
+            editor.Commit();
+        }
+    }
+}
