@@ -1,12 +1,10 @@
 using System;
 
 using Android.App;
-using Android.Media;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using Java.IO;
 
 using Org.Json;
 using System.Collections.Generic;
@@ -14,7 +12,6 @@ using FenvaTra.Model;
 using Android.Runtime;
 
 using FenvaTra.Adapter;
-using Android.Views.InputMethods;
 
 namespace FenvaTra
 {
@@ -74,7 +71,7 @@ namespace FenvaTra
 
                         Android.App.FragmentTransaction transaction = FragmentManager.BeginTransaction();
 
-                        // A new Chat replaces this one in frame_container and goes on the back
+                        // A new Chat replaces this one in content_frame and goes on the back
                         // stack, so history is fetched again for the new view.
                         frag = new Chat();
 
@@ -86,7 +83,7 @@ namespace FenvaTra
                         {
                         }
                         //now that we have our fragment instance, we can replace it
-                        transaction.Replace(Resource.Id.frame_container, frag).AddToBackStack("Lawyer USA").Commit();
+                        transaction.Replace(Resource.Id.content_frame, frag).AddToBackStack("Lawyer USA").Commit();
                         
                     }
                 }

@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 
 using Android.Gms.Ads;
-using Android.Gms.Ads.Reward;
 
 namespace FenvaTra
 {

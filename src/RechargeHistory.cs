@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 using Org.Json;
 using FenvaTra.Model;
+using FenvaTra.Adapter;
 
 namespace FenvaTra
 {

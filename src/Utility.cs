@@ -20,8 +20,6 @@ using FenvaTra.Fragment;
 using Fragment = Android.App.Fragment;
 using FenvaTra.Model;
 using Android.Views;
-using Android.Support.V4.Content;
-using Android.Support.V4.App;
 using System.Timers;
 using System.Security.Cryptography;
 
@@ -30,7 +28,7 @@ namespace FenvaTra
 {
     class Utility
     {
-        public static string API_URL = "http://203.0.113.10:6398/";
+        public static string API_URL = Environment.GetEnvironmentVariable("FENVATRA_API_URL") ?? "http://203.0.113.10:6398/";
 
         public static Context con = Application.Context;
 

@@ -197,7 +197,7 @@ namespace FenvaTra.Activities
             {
                 if (Utility.AdClicked == true)
                 {
-                    Broadcast.TaskSuccess(false);
+                    Utility.TaskSuccess(false);
                 }
                 else
                 {

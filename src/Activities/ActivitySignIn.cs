@@ -3,7 +3,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Webkit;
 using Android.Widget;
 using Java.Lang;
 using Org.Json;

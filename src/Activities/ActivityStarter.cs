@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Graphics;
 using Org.Json;
 using Android.Gms.Ads;
 using Plugin.Connectivity;

@@ -19,7 +19,6 @@ using System.Threading.Tasks;
 using Java.Lang;
 using Android.Gms.Ads;
 using FenvaTra.Class;
-using Android.Gms.Ads.Reward;
 
 namespace FenvaTra.Activities
 {

@@ -1,11 +1,9 @@
 using Android.Content;
-using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
 using Java.Util;
 using FenvaTra.Model;
-using FenvaTra.Helper;
 using System.Collections.Generic;
 using System;
 using Android.App;

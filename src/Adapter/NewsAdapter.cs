@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
-using Android.Provider;
 using Android.Views;
 using Android.Widget;
 using FenvaTra.Model;

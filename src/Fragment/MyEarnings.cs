@@ -10,7 +10,6 @@ using Android.Widget;
 using Android.Gms.Ads;
 using Android.Support.Design.Widget;
 using Android.Support.V4.Widget;
-using Android.Graphics;
 
 namespace FenvaTra.Fragment
 {

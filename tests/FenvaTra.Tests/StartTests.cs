@@ -1,0 +1,57 @@
+using Xunit;
+
+namespace FenvaTra.Tests
+{
+    public class StartTests : PhoneTest
+    {
+        [Fact]
+        public void FirstLaunchAsksForThePhoneStateUntilAllowedAndLaterLaunchesDoNot()
+        {
+            Assert.Contains("== permission android.permission.READ_PHONE_STATE (allow / deny)", Launch());
+            string denied = Do("deny");
+            Assert.Contains("toast: Please allow permission first", denied);
+            Assert.Contains("== permission android.permission.READ_PHONE_STATE", denied);
+            Assert.Contains("== ActivitySignIn", Do("allow"));
+            string later = Launch();
+            Assert.DoesNotContain("== permission", later);
+            Assert.Contains("== ActivitySignIn", later);
+        }
+
+        [Fact]
+        public void OfflineStartWarnsAndOpensSignIn()
+        {
+            Launch();
+            string shown = Do("network off", "allow");
+            Assert.Contains("toast: Please check your internet connection first", shown);
+            Assert.Contains("== ActivitySignIn", shown);
+        }
+
+        [Fact]
+        public void SignedInLaunchGoesStraightToTheDrawer()
+        {
+            SignedIn();
+            Assert.Contains("== DrawerMenu", Launch());
+        }
+
+        [Fact]
+        public void LogoutClearsTheSessionSoTheNextLaunchAsksToSignIn()
+        {
+            SignedIn();
+            Assert.Contains("== ActivitySignIn", Do("menu nLogout"));
+            Assert.Contains("== ActivitySignIn", Launch());
+        }
+
+        [Fact]
+        public void BackOnTheDrawerAsksToExitAndBackOrUpOnMyTaskReturnsToTheDrawer()
+        {
+            SignedIn();
+            Assert.Contains("Button btnyes", Do("back"));
+            Assert.DoesNotContain("== dialog", Do("tap btnno"));
+            Do("menu nTask");
+            Assert.Contains("== DrawerMenu", Do("back"));
+            Do("menu nTask");
+            Assert.Contains("== DrawerMenu", Do("up"));
+            Assert.EndsWith("app closed\n", Do("back", "tap btnyes"));
+        }
+    }
+}
