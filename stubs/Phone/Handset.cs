@@ -32,21 +32,22 @@ namespace Phone
         public string Do(string command)
         {
             string[] words = command.Trim().Split(' ', 3);
+            string id = words.Length > 1 ? words[1] : "";
             string error = null;
-            switch (words[0])
+            switch (Device.Closed ? "" : words[0])
             {
                 case "type":
-                    if (Find(words[1]) is EditText edit)
+                    if (Find(id) is EditText edit)
                         edit.Text = words.Length > 2 ? words[2] : "";
                     else
-                        error = Missing(words[1]);
+                        error = Missing(id);
                     break;
                 case "tap":
-                    View view = Find(words[1]);
+                    View view = Find(id);
                     if (view != null)
                         Device.Run(() => view.PerformClick());
                     else
-                        error = Missing(words[1]);
+                        error = Missing(id);
                     break;
                 case "tapad":
                     if (!Device.TapAd())
@@ -54,11 +55,11 @@ namespace Phone
                     break;
                 case "menu":
                     var drawer = Device.Find(Device.Top?.ContentView, v => v is NavigationView) as NavigationView;
-                    MenuItem item = drawer?.Menu.FirstOrDefault(i => i.ItemId == Device.IdOf(words[1]));
+                    MenuItem item = drawer?.Menu.FirstOrDefault(i => i.ItemId == Device.IdOf(id));
                     if (item != null)
                         Device.Run(() => drawer.PerformItemSelected(item));
                     else
-                        error = "no menu item " + words[1] + " on the screen";
+                        error = "no menu item " + id + " on the screen";
                     break;
                 case "up":
                     Device.Run(() => Device.Top.OnOptionsItemSelected(new MenuItem(Android.Resource.Id.Home, null)));
@@ -71,12 +72,16 @@ namespace Phone
                     Device.Answer(words[0] == "allow");
                     break;
                 case "network":
-                    Device.Connected = words.Length > 1 && words[1] == "on";
+                    Device.Connected = id == "on";
                     break;
                 case "wait":
-                    Device.Wait(TimeSpan.FromSeconds(double.Parse(words[1], CultureInfo.InvariantCulture)));
+                    if (double.TryParse(id, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
+                        Device.Wait(TimeSpan.FromSeconds(seconds));
+                    else
+                        error = "wait takes a number of seconds";
                     break;
                 case "screen":
+                case "":
                     break;
                 default:
                     error = "unknown command: " + command;

@@ -38,19 +38,19 @@ namespace Server
 
     public class Backend : IDisposable
     {
-        static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-        static readonly JsonSerializerOptions Js = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+        static readonly JsonSerializerOptions Relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         static readonly string[] Kinds = { "View", "Click", "Install" };
         static readonly string[] Keyed = { "taskresult", "tasks", "taskprogress", "earndata", "childtree", "usrreferal", "withdrawappeal", "wdappeallist" };
         static readonly string[] Unkeyed = { "signup", "signin", "alternatedt", "chattext", "chathistory" };
 
-        readonly Settings s;
+        readonly Settings settings;
         readonly object gate = new object();
         readonly List<User> users = new List<User>();
         readonly List<(string From, string To, string Text, DateTime At)> chat = new List<(string, string, string, DateTime)>();
         HttpListener listener;
 
-        public Backend(Settings settings) { s = settings ?? new Settings(); }
+        public Backend(Settings settings) { this.settings = settings ?? new Settings(); }
 
         public void Start(string prefix)
         {
@@ -116,18 +116,18 @@ namespace Server
             try { listener?.Close(); } catch (Exception) { }
         }
 
-        static JsonObject O(params object[] kv)
+        static JsonObject Json(params object[] kv)
         {
             var o = new JsonObject();
             for (int i = 0; i < kv.Length; i += 2)
-                o[(string)kv[i]] = kv[i + 1] as JsonNode ?? JsonValue.Create(Convert.ToString(kv[i + 1], Inv) ?? "");
+                o[(string)kv[i]] = kv[i + 1] as JsonNode ?? JsonValue.Create(Convert.ToString(kv[i + 1], Invariant) ?? "");
             return o;
         }
-        static JsonArray A(IEnumerable<JsonObject> items) { return new JsonArray(items.ToArray<JsonNode>()); }
-        static (int, string) Ok(JsonObject o) { return (200, o.ToJsonString(Js)); }
-        static (int, string) Flag(string flag, string info = null) { return Ok(info == null ? O("flag", flag) : O("flag", flag, "info", info)); }
-        static string M(decimal d) { return d.ToString("0.00", Inv); }
-        static string D(DateTime t) { return t.ToString("dd-MM-yyyy hh:mm tt", Inv); }
+        static JsonArray Items(IEnumerable<JsonObject> items) { return new JsonArray(items.ToArray<JsonNode>()); }
+        static (int, string) Ok(JsonObject o) { return (200, o.ToJsonString(Relaxed)); }
+        static (int, string) Flag(string flag, string info = null) { return Ok(info == null ? Json("flag", flag) : Json("flag", flag, "info", info)); }
+        static string Money(decimal d) { return d.ToString("0.00", Invariant); }
+        static string Stamp(DateTime t) { return t.ToString("dd-MM-yyyy hh:mm tt", Invariant); }
 
         static Dictionary<string, string> Parse(string body)
         {
@@ -155,11 +155,11 @@ namespace Server
             return c;
         }
 
-        int Kind(int i) { return i < s.ViewTasks ? 0 : i < s.ViewTasks + s.ClickTasks ? 1 : 2; }
+        int Kind(int i) { return i < settings.ViewTasks ? 0 : i < settings.ViewTasks + settings.ClickTasks ? 1 : 2; }
 
         void Plan(User u)
         {
-            int n = s.ViewTasks + s.ClickTasks + s.InstallTasks;
+            int n = settings.ViewTasks + settings.ClickTasks + settings.InstallTasks;
             if (u.Day != DateTime.Today || u.Done.Length != n) { u.Day = DateTime.Today; u.Done = new bool[n]; u.Open = -1; }
         }
 
@@ -180,65 +180,65 @@ namespace Server
                     f.TryGetValue("password", out var pw);
                     var u = BySignin((un ?? "").Trim());
                     if (u == null || u.Pwd != pw || f.GetValueOrDefault("grant_type") != "password")
-                        return (400, O("error", "invalid_grant").ToJsonString(Js));
-                    return Ok(O("access_token", Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant(), "token_type", "bearer"));
+                        return (400, Json("error", "invalid_grant").ToJsonString(Relaxed));
+                    return Ok(Json("access_token", Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant(), "token_type", "bearer"));
                 }
                 if (e == "advertcode")
-                    return Ok(O("AdvertList", A(new[] { O("advrtType", "Interstial", "advrtCode", s.InterstitialUnit), O("advrtType", "Banner", "advrtCode", s.BannerUnit) })));
+                    return Ok(Json("AdvertList", Items(new[] { Json("advrtType", "Interstial", "advrtCode", settings.InterstitialUnit), Json("advrtType", "Banner", "advrtCode", settings.BannerUnit) })));
                 if (e == "notifications")
                 {
                     var file = Path.Combine(AppContext.BaseDirectory, "notes.txt");
                     var lines = File.Exists(file) ? File.ReadAllLines(file) : new string[0];
-                    return Ok(O("Notificationlist", A(lines.Where(x => x.Trim() != "").Select(x => O("Note", x.Trim())))));
+                    return Ok(Json("Notificationlist", Items(lines.Where(x => x.Trim() != "").Select(x => Json("Note", x.Trim())))));
                 }
-                if (!Keyed.Contains(e) && !Unkeyed.Contains(e)) return (404, O("error", "unknown endpoint").ToJsonString(Js));
-                var q = Parse(body);
-                if (q == null) return Flag("01");
-                string G(string k) { return q.TryGetValue(k, out var v) ? v.Trim() : ""; }
+                if (!Keyed.Contains(e) && !Unkeyed.Contains(e)) return (404, Json("error", "unknown endpoint").ToJsonString(Relaxed));
+                var request = Parse(body);
+                if (request == null) return Flag("01");
+                string Field(string k) { return request.TryGetValue(k, out var v) ? v.Trim() : ""; }
 
                 switch (e)
                 {
                     case "signup":
                     {
-                        string sid = G("signinId"), pwd = G("signinPwd"), code = G("mUsrReferal");
+                        string sid = Field("signinId"), pwd = Field("signinPwd"), code = Field("mUsrReferal");
                         if (sid == "" || pwd == "") return Flag("1", "Mobile number and password are required");
                         if (BySignin(sid) != null) return Flag("1", "Mobile number already registered");
                         var parent = code == "" ? null : ByCode(code);
                         if (code != "" && parent == null) return Flag("1", "Parent is not Available.");
-                        var u = new User { Id = (1001 + users.Count).ToString(Inv), SigninId = sid, Pwd = pwd, Name = G("FirstName"), Code = NewCode(), Parent = parent?.Id };
+                        var u = new User { Id = (1001 + users.Count).ToString(Invariant), SigninId = sid, Pwd = pwd, Name = Field("FirstName"), Code = NewCode(), Parent = parent?.Id };
                         users.Add(u);
-                        if (parent != null) parent.Earned[3] += s.ReferralBonus;
-                        return Ok(O("flag", "0", "info", "Registration successful", "mUsr", u.Id, "mUsrReferal", u.Code));
+                        if (parent != null) parent.Earned[3] += settings.ReferralBonus;
+                        return Ok(Json("flag", "0", "info", "Registration successful", "mUsr", u.Id, "mUsrReferal", u.Code));
                     }
                     case "signin":
                     {
-                        var u = BySignin(G("signinId"));
-                        if (u == null || u.Pwd != G("signinPwd")) return Flag("1", "Invalid mobile number or password");
-                        return Ok(O("flag", "0", "info", "Welcome " + (u.Name == "" ? u.SigninId : u.Name), "mUsr", u.Id, "mUsrReferal", u.Code));
+                        var u = BySignin(Field("signinId"));
+                        if (u == null || u.Pwd != Field("signinPwd")) return Flag("1", "Invalid mobile number or password");
+                        return Ok(Json("flag", "0", "info", "Welcome " + (u.Name == "" ? u.SigninId : u.Name), "mUsr", u.Id, "mUsrReferal", u.Code));
                     }
                     case "alternatedt":
                     {
-                        string a = G("Alter"), k = s.SharedKey;
+                        string a = Field("Alter"), k = settings.SharedKey;
                         bool yes = a.Length >= 2 * k.Length - 1 && Enumerable.Range(0, k.Length).All(i => a[2 * i] == k[i]);
-                        return Ok(O("flag", yes ? "Yes" : "No"));
+                        return Ok(Json("flag", yes ? "Yes" : "No"));
                     }
                     case "chattext":
                     {
-                        var u = BySignin(G("signinId"));
+                        var u = BySignin(Field("signinId"));
                         if (u == null) return Flag("01");
-                        chat.Add((u.SigninId, "Admin", q.TryGetValue("text", out var t) ? t : "", DateTime.Now));
+                        chat.Add((u.SigninId, "Admin", request.TryGetValue("text", out var t) ? t : "", DateTime.Now));
                         return Flag("0");
                     }
                     case "chathistory":
                     {
-                        var u = BySignin(G("signinId"));
+                        var u = BySignin(Field("signinId"));
                         if (u == null) return Flag("01");
-                        return Ok(O("ChatHistoryList", A(chat.Where(m => m.From == u.SigninId || m.To == u.SigninId)
-                            .Select(m => O("txtFrom", m.From, "txtTo", m.To, "txt", m.Text, "txttime", D(m.At))))));
+                        return Ok(Json("ChatHistoryList", Items(chat.Where(m => m.From == u.SigninId || m.To == u.SigninId)
+                            .Select(m => Json("txtFrom", m.From, "txtTo", m.To, "txt", m.Text, "txttime", Stamp(m.At))))));
                     }
                 }
 
-                var me = users.FirstOrDefault(x => x.Id == G("mUsr"));
+                var me = users.FirstOrDefault(x => x.Id == Field("mUsr"));
                 if (me == null) return Flag("01");
                 Plan(me);
                 switch (e)
@@ -252,7 +252,7 @@ namespace Server
                             r[4 * k] = names[2 * k]; r[4 * k + 1] = Enumerable.Range(0, me.Done.Length).Count(i => Kind(i) == k);
                             r[4 * k + 2] = names[2 * k + 1]; r[4 * k + 3] = Enumerable.Range(0, me.Done.Length).Count(i => Kind(i) == k && !me.Done[i]);
                         }
-                        return Ok(O(r));
+                        return Ok(Json(r));
                     }
                     case "tasks":
                     {
@@ -260,28 +260,28 @@ namespace Server
                         if (i < 0) { me.Open = -1; return Flag("1", "All task completed please try tomorrow"); }
                         me.Open = i;
                         int k = Kind(i);
-                        return Ok(O("udtaskid", i + 1, "Taskon", Kinds[k], "liveAdType", new[] { s.ViewAdType, s.ClickAdType, s.InstallAdType }[k],
-                            "PerSec", new[] { s.ViewPerSec, s.ClickPerSec, s.InstallPerSec }[k]));
+                        return Ok(Json("udtaskid", i + 1, "Taskon", Kinds[k], "liveAdType", new[] { settings.ViewAdType, settings.ClickAdType, settings.InstallAdType }[k],
+                            "PerSec", new[] { settings.ViewPerSec, settings.ClickPerSec, settings.InstallPerSec }[k]));
                     }
                     case "taskprogress":
                     {
-                        if (me.Open < 0 || !int.TryParse(G("udtaskid"), NumberStyles.Integer, Inv, out var id) || id != me.Open + 1) return Flag("01");
-                        if (!G("IsDone").Equals("true", StringComparison.OrdinalIgnoreCase)) return Flag("1", "Task not completed");
+                        if (me.Open < 0 || !int.TryParse(Field("udtaskid"), NumberStyles.Integer, Invariant, out var id) || id != me.Open + 1) return Flag("01");
+                        if (!Field("IsDone").Equals("true", StringComparison.OrdinalIgnoreCase)) return Flag("1", "Task not completed");
                         int k = Kind(me.Open);
                         me.Done[me.Open] = true;
                         me.Open = -1;
-                        var reward = new[] { s.ViewReward, s.ClickReward, s.InstallReward }[k];
+                        var reward = new[] { settings.ViewReward, settings.ClickReward, settings.InstallReward }[k];
                         me.Earned[k] += reward;
-                        return Flag("0", Kinds[k] + " task completed, earned " + M(reward));
+                        return Flag("0", Kinds[k] + " task completed, earned " + Money(reward));
                     }
                     case "earndata":
-                        return Ok(O("EnView", M(me.Earned[0]), "EnClick", M(me.Earned[1]), "EnInstall", M(me.Earned[2]), "EnRef", M(me.Earned[3]), "EnCrntBal", M(Balance(me))));
+                        return Ok(Json("EnView", Money(me.Earned[0]), "EnClick", Money(me.Earned[1]), "EnInstall", Money(me.Earned[2]), "EnRef", Money(me.Earned[3]), "EnCrntBal", Money(Balance(me))));
                     case "childtree":
-                        return Ok(O("Childs", A(users.Where(x => x.Parent == me.Id)
-                            .Select(c => O("mUsr", c.Id, "mUsrName", c.Name, "child", users.Count(x => x.Parent == c.Id))))));
+                        return Ok(Json("Childs", Items(users.Where(x => x.Parent == me.Id)
+                            .Select(c => Json("mUsr", c.Id, "mUsrName", c.Name, "child", users.Count(x => x.Parent == c.Id))))));
                     case "usrreferal":
                     {
-                        var code = G("mUsrReferal");
+                        var code = Field("mUsrReferal");
                         if (code == "") return Flag("1", "Referral code is empty");
                         var holder = ByCode(code);
                         if (holder != null && holder != me) return Flag("1", "Referral code already taken");
@@ -290,17 +290,17 @@ namespace Server
                     }
                     case "withdrawappeal":
                     {
-                        var no = G("signinId");
+                        var no = Field("signinId");
                         if (BySignin(no) == null) return Flag("01");
-                        if (!decimal.TryParse(G("Enamt"), NumberStyles.Number, Inv, out var amt) || amt <= 0) return Flag("1", "Please enter a valid amount");
+                        if (!decimal.TryParse(Field("Enamt"), NumberStyles.Number, Invariant, out var amt) || amt <= 0) return Flag("1", "Please enter a valid amount");
                         if (amt > Balance(me)) return Flag("1", "Amount is more than your balance");
-                        var op = G("OpId");
+                        var op = Field("OpId");
                         me.Payouts.Add((no, op == "1" ? "Paytm" : "Operator " + op, amt, DateTime.Now, false));
                         return Flag("0", "Recharge request submitted");
                     }
                     default:
-                        return Ok(O("WdAppealList", A(me.Payouts.Select(p =>
-                            O("IsGiven", p.Given ? "true" : "false", "No", p.No, "ReqstAmt", M(p.Amt), "OpName", p.Op, "Date", D(p.At))))));
+                        return Ok(Json("WdAppealList", Items(me.Payouts.Select(p =>
+                            Json("IsGiven", p.Given ? "true" : "false", "No", p.No, "ReqstAmt", Money(p.Amt), "OpName", p.Op, "Date", Stamp(p.At))))));
                 }
             }
         }

@@ -21,21 +21,21 @@ namespace FenvaTra.Tests
     /// </summary>
     public abstract class PhoneTest : IDisposable
     {
-        protected static readonly Backend Server = StartServer();
+        protected static readonly Backend Server;
         static int count;
         protected readonly string Data = Directory.CreateTempSubdirectory("phone").FullName;
         Handset phone;
 
-        static Backend StartServer()
+        /// <summary>Points the app at the backend before any test starts it.</summary>
+        static PhoneTest()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
             probe.Stop();
-            var server = new Backend(new Settings { ViewPerSec = 2, InstallPerSec = 2 });
-            server.Start(url);
+            Server = new Backend(new Settings { ViewPerSec = 2, InstallPerSec = 2 });
+            Server.Start(url);
             Environment.SetEnvironmentVariable("FENVATRA_API_URL", url);
-            return server;
         }
 
         /// <summary>Starts the app from its launcher and returns the first screen.</summary>

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace FenvaTra.Tests
@@ -15,6 +16,22 @@ namespace FenvaTra.Tests
             string later = Launch();
             Assert.DoesNotContain("== permission", later);
             Assert.Contains("== ActivitySignIn", later);
+        }
+
+        [Fact]
+        public void BelowApi23TheLauncherReadsTheDeviceWithoutAsking()
+        {
+            Environment.SetEnvironmentVariable("PHONE_SDK", "22");
+            try
+            {
+                string first = Launch();
+                Assert.DoesNotContain("== permission", first);
+                Assert.Contains("== ActivitySignIn", first);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PHONE_SDK", null);
+            }
         }
 
         [Fact]
