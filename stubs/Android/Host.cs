@@ -171,6 +171,16 @@ namespace Android.Host
             lock (sync) return activity.Layers.LastOrDefault();
         }
 
+        /// <summary>The views that take taps: the top dialog's, else the top activity's unless an ad covers it.</summary>
+        public static View TopView()
+        {
+            Activity top = Top;
+            if (top == null || Asked != null)
+                return null;
+            object layer = TopLayer(top);
+            return layer is AlertDialog dialog ? dialog.View : layer == null ? top.ContentView : null;
+        }
+
         public static void Back()
         {
             if (Asked != null)
@@ -194,11 +204,9 @@ namespace Android.Host
         /// <summary>Taps the shown interstitial, else the first banner on the screen.</summary>
         public static bool TapAd()
         {
-            var top = Top;
-            var layer = TopLayer(top);
-            if (layer is InterstitialAd ad)
+            if (TopLayer(Top) is InterstitialAd ad)
                 Run(ad.Tap);
-            else if (Find(layer is AlertDialog dialog ? dialog.View : top.ContentView, v => v is AdView) is AdView banner)
+            else if (Find(TopView(), v => v is AdView) is AdView banner)
                 Run(banner.Tap);
             else
                 return false;

@@ -162,13 +162,8 @@ namespace Phone
         /// <summary>A visible view on top of the screen: in the top dialog if one is shown.</summary>
         static View Find(string idName)
         {
-            Activity top = Device.Top;
-            if (top == null || Device.Asked != null)
-                return null;
-            object layer = Device.TopLayer(top);
-            View root = layer is AlertDialog dialog ? dialog.View : layer == null ? top.ContentView : null;
             int id = Device.IdOf(idName);
-            return id == 0 ? null : Device.Find(root, v => v.Id == id);
+            return id == 0 ? null : Device.Find(Device.TopView(), v => v.Id == id);
         }
     }
 

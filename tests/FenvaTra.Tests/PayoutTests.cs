@@ -36,8 +36,7 @@ namespace FenvaTra.Tests
             File.WriteAllText(state, "{\"Users\":[{\"Id\":\"9" + number + "\",\"SigninId\":\"" + number + "\",\"Pwd\":\"pw\",\"Name\":\"Paid\",\"Code\":\"P" + number
                 + "\",\"Earned\":[5,0,0,0],\"Payouts\":[{\"Item1\":\"" + number + "\",\"Item2\":\"Paytm\",\"Item3\":2,\"Item4\":\"2026-01-02T10:00:00\",\"Item5\":true}]}],\"Chat\":[]}");
             Server.Load(state);
-            Launch();
-            Do("allow", "type etuname " + number, "type etpass pw", "tap btnSignIn");
+            SignIn(number);
             Assert.Contains("TextView txtStatus \"Success\"", Do("menu nRechargeHistory"));
         }
     }

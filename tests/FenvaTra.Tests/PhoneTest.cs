@@ -68,9 +68,14 @@ namespace FenvaTra.Tests
         protected User SignedIn()
         {
             User user = NewUser();
-            Launch();
-            Do("allow", "type etuname " + user.Number, "type etpass pw", "tap btnSignIn");
+            SignIn(user.Number);
             return user;
+        }
+
+        protected void SignIn(string number)
+        {
+            Launch();
+            Do("allow", "type etuname " + number, "type etpass pw", "tap btnSignIn");
         }
 
         /// <summary>Completes the user's next tasks of today through the backend.</summary>
