@@ -99,10 +99,7 @@ namespace FenvaTra
                                 obj.IsGiven = true;
                             }
                             obj.No = resultObj.GetString("No");
-                            // Parsed with the current culture, e.g. "10.50" becomes 10.50m where
-                            // "." is the decimal mark. A FormatException is not a JSONException,
-                            // so the catch below does not handle it.
-                            obj.ReqstAmt = System.Convert.ToDecimal(resultObj.GetString("ReqstAmt"));
+                            obj.ReqstAmt = System.Convert.ToDecimal(resultObj.GetString("ReqstAmt"), System.Globalization.CultureInfo.InvariantCulture);
                             obj.OpName = resultObj.GetString("OpName");
                             obj.Date = resultObj.GetString("Date");
                             historylist.Add(obj);

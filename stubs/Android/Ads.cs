@@ -10,20 +10,13 @@ namespace Android.Gms.Ads
     public class AdListener
     {
         public virtual void OnAdLoaded() { }
-        public virtual void OnAdFailedToLoad(int errorCode) { }
-        public virtual void OnAdOpened() { }
         public virtual void OnAdClicked() { }
-        public virtual void OnAdLeftApplication() { }
-        public virtual void OnAdClosed() { }
 
-        /// <summary>A load calls back on the UI thread: loaded with a unit id, else failed.</summary>
+        /// <summary>A load calls back on the UI thread: loaded with a unit id, else it fails silently.</summary>
         internal static void Load(string unitId, Func<AdListener> listener, Action loaded) => Device.Post(() =>
         {
             if (string.IsNullOrEmpty(unitId))
-            {
-                listener()?.OnAdFailedToLoad(AdRequest.ErrorCodeInvalidRequest);
                 return;
-            }
             loaded();
             listener()?.OnAdLoaded();
         });
@@ -31,8 +24,6 @@ namespace Android.Gms.Ads
 
     public class AdRequest
     {
-        public const int ErrorCodeInvalidRequest = 1;
-
         public class Builder
         {
             public Builder AddTestDevice(string deviceId) => this;
@@ -60,14 +51,13 @@ namespace Android.Gms.Ads
         public string AdUnitId { get; set; }
         public AdSize AdSize { get; set; }
         public AdListener AdListener { get; set; }
+        public bool IsLoaded { get; private set; }
 
-        public void LoadAd(AdRequest request) => AdListener.Load(AdUnitId, () => AdListener, () => { });
+        public void LoadAd(AdRequest request) => AdListener.Load(AdUnitId, () => AdListener, () => IsLoaded = true);
 
         public void Tap()
         {
             AdListener?.OnAdClicked();
-            AdListener?.OnAdOpened();
-            AdListener?.OnAdLeftApplication();
         }
     }
 
@@ -87,19 +77,16 @@ namespace Android.Gms.Ads
             if (!IsLoaded)
                 return;
             Device.Show(Device.Top, this);
-            AdListener?.OnAdOpened();
         }
 
         public void Tap()
         {
             AdListener?.OnAdClicked();
-            AdListener?.OnAdLeftApplication();
         }
 
         internal void Close()
         {
             Device.Hide(this);
-            AdListener?.OnAdClosed();
         }
     }
 }

@@ -201,12 +201,12 @@ namespace Android.Host
                 Run(top.OnBackPressed);
         }
 
-        /// <summary>Taps the shown interstitial, else the first banner on the screen.</summary>
+        /// <summary>Taps the shown interstitial, else the first loaded banner on the screen.</summary>
         public static bool TapAd()
         {
             if (TopLayer(Top) is InterstitialAd ad)
                 Run(ad.Tap);
-            else if (Find(TopView(), v => v is AdView) is AdView banner)
+            else if (Find(TopView(), v => v is AdView { IsLoaded: true }) is AdView banner)
                 Run(banner.Tap);
             else
                 return false;

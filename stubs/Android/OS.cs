@@ -167,19 +167,12 @@ namespace Java.Lang
 {
     public class Object
     {
-        object value;
-
-        public static implicit operator Object(int value) => new Object { value = value };
-
-        public override string ToString() => value?.ToString() ?? base.ToString();
+        public static implicit operator Object(int value) => new Object();
     }
 
     public class Class
     {
-        readonly Type type;
-
-        internal Class(Type type) { this.type = type; }
-
-        public Object NewInstance() => (Object)Activator.CreateInstance(type);
+        /// <summary>The app only calls this on a null Class, so it is never reached.</summary>
+        public Object NewInstance() => throw new NotSupportedException();
     }
 }

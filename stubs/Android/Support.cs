@@ -48,9 +48,9 @@ namespace Android.Support.V4.Widget
     {
         public DrawerLayout(Context context) : base(context) { }
 
-        public IDrawerListener DrawerListener { get; private set; }
-
-        public void SetDrawerListener(IDrawerListener listener) => DrawerListener = listener;
+        public void SetDrawerListener(IDrawerListener listener)
+        {
+        }
 
         /// <summary>The phone always lists the drawer's items, open or closed.</summary>
         public void CloseDrawers()

@@ -19,9 +19,8 @@ namespace Android.Views
 
     public class View
     {
-        public View(Context context) { Context = context; }
+        public View(Context context) { }
 
-        public Context Context { get; }
         public int Id { get; set; }
         public ViewStates Visibility { get; set; }
         public float Alpha { get; set; } = 1;
@@ -92,13 +91,7 @@ namespace Android.Views
 
         public int ItemId { get; }
         public string Title { get; }
-        public bool Checked { get; private set; }
-
-        public IMenuItem SetChecked(bool @checked)
-        {
-            Checked = @checked;
-            return this;
-        }
+        public IMenuItem SetChecked(bool @checked) => this;
     }
 
     public class LayoutInflater
@@ -205,11 +198,7 @@ namespace Android.Widget
 
         public ProgressBar(Context context) : base(context) { }
 
-        public int Progress
-        {
-            get => progress;
-            set => progress = value;
-        }
+        public int Progress => progress;
 
         public void IncrementProgressBy(int diff) => Interlocked.Add(ref progress, diff);
     }

@@ -54,7 +54,7 @@ namespace Phone
                         error = "no ad on the screen";
                     break;
                 case "menu":
-                    var drawer = Device.Find(Device.Top?.ContentView, v => v is NavigationView) as NavigationView;
+                    var drawer = Device.Find(Device.TopView(), v => v is NavigationView) as NavigationView;
                     MenuItem item = drawer?.Menu.FirstOrDefault(i => i.ItemId == Device.IdOf(id));
                     if (item != null)
                         Device.Run(() => drawer.PerformItemSelected(item));

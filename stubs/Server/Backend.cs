@@ -1,5 +1,5 @@
 // Stand-in replacing FenvaTra's backend for local runs and tests; not the real server.
-// Every endpoint the app calls, state in memory (design.md section 5).
+// Serves every endpoint the app calls, with its state in memory.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -179,7 +179,7 @@ namespace Server
                     f.TryGetValue("username", out var un);
                     f.TryGetValue("password", out var pw);
                     var u = BySignin((un ?? "").Trim());
-                    if (u == null || u.Pwd != pw || f.GetValueOrDefault("grant_type") != "password")
+                    if (u == null || u.Pwd != (pw ?? "").Trim() || f.GetValueOrDefault("grant_type") != "password")
                         return (400, Json("error", "invalid_grant").ToJsonString(Relaxed));
                     return Ok(Json("access_token", Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant(), "token_type", "bearer"));
                 }

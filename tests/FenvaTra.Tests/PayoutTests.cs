@@ -25,8 +25,8 @@ namespace FenvaTra.Tests
             DoTasks(user, 6);
             Call("WithdrawAppeal", new { mUsr = user.Id, OpId = 1, Enamt = "1.20", signinId = user.Number });
             string history = Do("menu nRechargeHistory");
-            Assert.Contains("TextView txtRAmt \"1.20\"\n                TextView txtMbNo \"" + user.Number + "\"\n                TextView txtStatus \"Pending\"", history);
-            Assert.Contains("TextView txtDate \"" + DateTime.Now.ToString("MM/dd/yyyy"), history);
+            Assert.Contains("TextView txtRAmt \"" + 1.20m + "\"\n                TextView txtMbNo \"" + user.Number + "\"\n                TextView txtStatus \"Pending\"", history);
+            Assert.Contains("TextView txtDate \"" + DateTime.Today.ToShortDateString(), history);
         }
 
         [Fact]
