@@ -97,12 +97,14 @@ namespace FenvaTra
         }
 
         /// <summary>
+        /// Chatlist is emptied first, so a view made again shows the history once.
         /// A reply with "flag" carries no list. "01" and "1" show a toast, and any other flag value
         /// adds nothing. Without "flag", each ChatHistoryList entry is appended to Chatlist. On a
         /// JSONException, entries read before it stay in the list.
         /// </summary>
         public void SetValue()
         {
+            Chatlist.Clear();
             sm = new Class.SessionManagerLogin(Utility.con);
             string Url = Utility.API_URL + "ChatHistory";
             JSONObject json = new JSONObject();

@@ -54,6 +54,7 @@ namespace FenvaTra
 
         public void SetValue()
         {
+            historylist.Clear();
             sm = new Class.SessionManagerLogin(Utility.con);
             string Url = Utility.API_URL + "WdAppealList";
             JSONObject json = new JSONObject();

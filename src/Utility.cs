@@ -201,6 +201,8 @@ namespace FenvaTra
             json.Put("mUsr", sm.getSavedUserId());
             json.Put("Alter", encryptedValue);
             var response = ReadPostDataAppOnDate(url, json);
+            if (response == "")
+                return;
             JSONObject reader = new JSONObject(response);
 
             if (reader.Has("flag") && reader.GetString("flag") == "Yes")
@@ -209,7 +211,7 @@ namespace FenvaTra
 
                 String content = "";
                 var admin = API_URL + "mbApauthTokn";
-                var postData = "username=" + sm.getSavedUserName() + "&password=" + sm.getSavedPassword() + "&grant_type=password&scope=" + IMEI;
+                var postData = "username=" + WebUtility.UrlEncode(sm.getSavedUserName()) + "&password=" + WebUtility.UrlEncode(sm.getSavedPassword()) + "&grant_type=password&scope=" + WebUtility.UrlEncode(IMEI);
                 HttpWebRequest httpWebRequest = (HttpWebRequest)
                     HttpWebRequest.Create(admin);
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -268,7 +270,7 @@ namespace FenvaTra
             }
             catch
             {
-                Toast.MakeText(Application.Context.ApplicationContext, "Something went wrong", ToastLength.Long);
+                Toast.MakeText(Application.Context.ApplicationContext, "Something went wrong", ToastLength.Long).Show();
             }
         }
 
@@ -309,6 +311,7 @@ namespace FenvaTra
                         if (flag == "01")
                         {
                             Task = "";
+                            AdType = "";
                             OpenPopup(Isdone);
                             Toast.MakeText(con, "Something went wrong", ToastLength.Short).Show();
                             Looper.Loop();
@@ -316,6 +319,7 @@ namespace FenvaTra
                         else if (flag == "1")
                         {
                             Task = "";
+                            AdType = "";
                             OpenPopup(Isdone);
                             Toast.MakeText(con, "" + reader.GetString("info") + "", ToastLength.Short).Show();
                             Looper.Loop();
@@ -323,6 +327,7 @@ namespace FenvaTra
                         else
                         {
                             Utility.Task = "";
+                            Utility.AdType = "";
                             OpenPopup(Isdone);
                             Toast.MakeText(con, "Task completed", ToastLength.Short).Show();
                             Looper.Loop();

@@ -59,7 +59,11 @@ namespace FenvaTra.Activities
             Utility.con = this;
             Utility.TaskStatus = "";
             sm = new SessionManagerLogin(this);
-            GetData();
+            if (!GetData())
+            {
+                Finish();
+                return;
+            }
             p1 = FindViewById<ProgressBar>(Resource.Id.progressBar);
             adViewContainer1 = FindViewById<LinearLayout>(Resource.Id.banner_container1);
             txtProgress = FindViewById<TextView>(Resource.Id.percenttextView1);
@@ -207,7 +211,7 @@ namespace FenvaTra.Activities
             Utility.Task = "";
             Utility.AdType = "";
         }
-        public void GetData()
+        public bool GetData()
         {
             string GetTaskUrl = Utility.API_URL + "Tasks";
             JSONObject GetTaskparams = new JSONObject();
@@ -220,12 +224,12 @@ namespace FenvaTra.Activities
                 if (flag == "01")
                 {
                     Toast.MakeText(this, "Something went wrong", ToastLength.Short).Show();
-                    return;
+                    return false;
                 }
                 else if (flag == "1")
                 {
                     Toast.MakeText(this, jobj1.GetString("info"), ToastLength.Short).Show();
-                    return;
+                    return false;
                 }
             }
             else
@@ -237,7 +241,7 @@ namespace FenvaTra.Activities
                 Utility.udtaskid = levelno;
                 Utility.Timer = PerSec;
             }
-
+            return !jobj1.Has("flag");
         }
     }
     public class UpdatePB : AsyncTask<int, int, string>
@@ -268,7 +272,7 @@ namespace FenvaTra.Activities
                     {
                         Android.Util.Log.Error("lv", e.Message);
                     }
-                    mpb.IncrementProgressBy(100 / cnt);
+                    mpb.IncrementProgressBy(i * 100 / cnt - (i - 1) * 100 / cnt);
                     PublishProgress(i);
                 }
                 else

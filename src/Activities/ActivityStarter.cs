@@ -48,22 +48,25 @@ namespace FenvaTra.Activities
 
         void getdeviceid() {
             Android.Telephony.TelephonyManager tMgr = (Android.Telephony.TelephonyManager)GetSystemService(Context.TelephonyService);
-            Utility.IMEI = tMgr.GetDeviceId(0);
+            Utility.IMEI = (int)Build.VERSION.SdkInt >= 23 ? tMgr.GetDeviceId(0) : tMgr.DeviceId;
             StartActivity(typeof(MainActivity));
         }
 
         /// <summary>
-        /// The grant array is ignored and the permission rechecked directly, so a denial keeps
-        /// re-prompting until the user allows it.
+        /// The grant array is ignored and the permission rechecked directly, so a denial re-prompts
+        /// while the system still shows the prompt; a final denial leaves only the toast.
         /// </summary>
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
             if (CheckSelfPermission(Manifest.Permission.ReadPhoneState) != Permission.Granted)
             {
                 Toast.MakeText(this, "Please allow permission first", ToastLength.Long).Show();
-                int REQUEST_LOCATION = 0;
-                string[] PERMISSIONS_LOCATION = { Manifest.Permission.ReadPhoneState };
-                RequestPermissions(PERMISSIONS_LOCATION, REQUEST_LOCATION);
+                if (ShouldShowRequestPermissionRationale(Manifest.Permission.ReadPhoneState))
+                {
+                    int REQUEST_LOCATION = 0;
+                    string[] PERMISSIONS_LOCATION = { Manifest.Permission.ReadPhoneState };
+                    RequestPermissions(PERMISSIONS_LOCATION, REQUEST_LOCATION);
+                }
             }
           else
             {

@@ -251,7 +251,7 @@ namespace FenvaTra.Activities
             };
             btnno.Click += (a, b) =>
             {
-                dialog.Hide();
+                dialog.Dismiss();
             };
         }
 

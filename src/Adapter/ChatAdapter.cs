@@ -44,7 +44,7 @@ namespace FenvaTra.Adapter
                 TextView txt = renewView.FindViewById<TextView>(Resource.Id.txtFrom);
                 TextView txt_timeF = renewView.FindViewById<TextView>(Resource.Id.txt_timeF);
                 txt.Text = ((ChatModel)_catList[position]).txt.ToString();
-                txt_timeF.Text = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", null).ToString("hh:mm tt");
+                txt_timeF.Text = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
 
             }
             else
@@ -54,7 +54,7 @@ namespace FenvaTra.Adapter
                 TextView txt = renewView.FindViewById<TextView>(Resource.Id.txtTo);
                 TextView txt_time = renewView.FindViewById<TextView>(Resource.Id.txt_time);
                 txt.Text = ((ChatModel)_catList[position]).txt.ToString();
-                txt_time.Text = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", null).ToString("hh:mm tt");
+                txt_time.Text = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
             }
             return renewView;
         }

@@ -38,7 +38,7 @@ namespace FenvaTra.Adapter
             var txtst = view.FindViewById<TextView>(Resource.Id.txtStatus);
             var txtdt = view.FindViewById<TextView>(Resource.Id.txtDate);
             bool Givenbool = _catList[position].IsGiven;
-            DateTime dt = DateTime.ParseExact(_catList[position].Date, "dd-MM-yyyy hh:mm tt", null);
+            DateTime dt = DateTime.ParseExact(_catList[position].Date, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture);
             if (Givenbool)
             {
                 txtst.Text = "Success";

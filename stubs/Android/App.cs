@@ -205,6 +205,10 @@ namespace Android.App
 
         public void RequestPermissions(string[] permissions, int requestCode) => Device.Ask(this, permissions, requestCode);
 
+        /// <summary>True after a denial that is not final, as Android answers.</summary>
+        public bool ShouldShowRequestPermissionRationale(string permission) =>
+            !Device.Granted(permission) && Device.Denials(permission) > 0 && !Device.Final(permission);
+
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
         {
         }
@@ -281,6 +285,8 @@ namespace Android.App
         public void Show() => Device.Show(context as Activity, this);
 
         public void Hide() => Device.Hide(this);
+
+        public void Dismiss() => Device.Hide(this);
 
         public class Builder
         {

@@ -230,22 +230,29 @@ namespace Android.Host
         internal static bool Granted(string permission) =>
             File.Exists(Path.Combine(data, "grants")) && File.ReadAllLines(Path.Combine(data, "grants")).Contains(permission);
 
+        internal static int Denials(string permission) =>
+            File.Exists(Path.Combine(data, "denials")) ? File.ReadAllLines(Path.Combine(data, "denials")).Count(p => p == permission) : 0;
+
+        /// <summary>From API 30 a second denial is final, as on Android 11: no prompt is shown again.</summary>
+        internal static bool Final(string permission) => (int)OS.Build.VERSION.SdkInt >= 30 && Denials(permission) >= 2;
+
         internal static void Ask(Activity activity, string[] permissions, int requestCode)
         {
             asker = activity;
             askCode = requestCode;
             Asked = permissions;
+            if (permissions.All(Final))
+                Post(() => Answer(false));
         }
 
-        /// <summary>Answers the permission prompt: a grant is kept under the phone's data.</summary>
+        /// <summary>Answers the permission prompt: a grant or a denial is kept under the phone's data.</summary>
         public static void Answer(bool allow)
         {
             var permissions = Asked;
             if (permissions == null)
                 return;
             Asked = null;
-            if (allow)
-                File.AppendAllLines(Path.Combine(data, "grants"), permissions);
+            File.AppendAllLines(Path.Combine(data, allow ? "grants" : "denials"), permissions);
             var results = permissions.Select(p => allow ? Content.PM.Permission.Granted : Content.PM.Permission.Denied).ToArray();
             Run(() => asker.OnRequestPermissionsResult(askCode, permissions, results));
         }

@@ -128,7 +128,11 @@ namespace Android.Telephony
     public class TelephonyManager
     {
         /// <summary>The phone's IMEI: PHONE_IMEI, or a 15-digit default.</summary>
-        public string GetDeviceId(int slotIndex) => Environment.GetEnvironmentVariable("PHONE_IMEI") ?? "358240051111110";
+        public string DeviceId => Environment.GetEnvironmentVariable("PHONE_IMEI") ?? "358240051111110";
+
+        /// <summary>The slot overload came with API 23: below it the method is missing.</summary>
+        public string GetDeviceId(int slotIndex) => (int)Android.OS.Build.VERSION.SdkInt >= 23 ? DeviceId
+            : throw new MissingMethodException("android.telephony.TelephonyManager.getDeviceId(int)");
     }
 }
 

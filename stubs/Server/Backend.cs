@@ -174,7 +174,7 @@ namespace Server
                     foreach (var p in (body ?? "").Split('&'))
                     {
                         var kv = p.Split('=', 2);
-                        f[Uri.UnescapeDataString(kv[0])] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1]) : "";
+                        f[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "";
                     }
                     f.TryGetValue("username", out var un);
                     f.TryGetValue("password", out var pw);

@@ -37,6 +37,11 @@ namespace FenvaTra.Tests
             Assert.Contains("toast: Welcome " + user.Name, signedIn);
             Assert.Contains("== DrawerMenu", Screen);
             Assert.Matches("\"FenvaTratoken\":\"[0-9a-f]+\"", File.ReadAllText(Path.Combine(Data, "shared_prefs.json")));
+            string number = NewNumber();
+            Call("SignUp", new { signinId = number, signinPwd = "a&b+c=d e", FirstName = "Mira" });
+            Do("menu nLogout", "type etuname " + number, "type etpass a&b+c=d e", "tap btnSignIn");
+            Assert.DoesNotContain("crash:", Screen);
+            Assert.Contains("== DrawerMenu", Screen);
         }
 
         [Fact]
@@ -68,6 +73,7 @@ namespace FenvaTra.Tests
             Do("tap btnSendButton");
             Assert.Single(Call("ChatHistory", new { signinId = user.Number }).GetProperty("ChatHistoryList").EnumerateArray());
             Assert.Contains("TextView txtTo \"Hi admin\"", Do("type edtTxtMessage Hi admin", "tap btnSendButton"));
+            Assert.Contains("TextView txtFrom \"Hello from Admin\"", InCulture("ko-KR", "menu nChat"));
         }
 
         [Fact]

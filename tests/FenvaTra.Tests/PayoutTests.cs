@@ -27,6 +27,7 @@ namespace FenvaTra.Tests
             string history = Do("menu nRechargeHistory");
             Assert.Contains("TextView txtRAmt \"" + 1.20m + "\"\n                TextView txtMbNo \"" + user.Number + "\"\n                TextView txtStatus \"Pending\"", history);
             Assert.Contains("TextView txtDate \"" + DateTime.Today.ToShortDateString(), history);
+            Assert.Contains("TextView txtStatus \"Pending\"", InCulture("ko-KR", "menu nRechargeHistory"));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -51,6 +52,21 @@ namespace FenvaTra.Tests
 
         /// <summary>What the last command printed.</summary>
         protected string Screen => phone.Output;
+
+        /// <summary>Runs the commands on a phone set to another culture.</summary>
+        protected string InCulture(string name, params string[] commands)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                return Do(commands);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
 
         protected static JsonElement Call(string endpoint, object body) =>
             JsonDocument.Parse(Server.Handle(endpoint, JsonSerializer.Serialize(body))).RootElement;

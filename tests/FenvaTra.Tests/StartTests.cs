@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace FenvaTra.Tests
@@ -16,6 +17,25 @@ namespace FenvaTra.Tests
             string later = Launch();
             Assert.DoesNotContain("== permission", later);
             Assert.Contains("== ActivitySignIn", later);
+        }
+
+        [Fact]
+        public void FromApi30ASecondDenialIsFinalAndTheLauncherStopsAsking()
+        {
+            Environment.SetEnvironmentVariable("PHONE_SDK", "30");
+            try
+            {
+                Launch();
+                Assert.Contains("== permission", Do("deny"));
+                Task<string> final = Task.Run(() => Do("deny"));
+                Assert.True(final.Wait(TimeSpan.FromSeconds(10)), "the launcher asks again after a final denial");
+                Assert.Contains("toast: Please allow permission first", final.Result);
+                Assert.DoesNotContain("== permission", final.Result);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PHONE_SDK", null);
+            }
         }
 
         [Fact]
@@ -48,6 +68,17 @@ namespace FenvaTra.Tests
         {
             SignedIn();
             Assert.Contains("== DrawerMenu", Launch());
+            Server.Dispose();
+            try
+            {
+                string unanswered = Launch();
+                Assert.DoesNotContain("crash:", unanswered);
+                Assert.Contains("== DrawerMenu", unanswered);
+            }
+            finally
+            {
+                Server.Start(Environment.GetEnvironmentVariable("FENVATRA_API_URL"));
+            }
         }
 
         [Fact]

@@ -12,6 +12,7 @@ namespace FenvaTra.Tests
             foreach (string shown in new[] { "txtViewTot \"3\"", "txtViewLeft \"3\"", "txtClickTot \"2\"", "txtClickLeft \"2\"", "txtInstallTot \"1\"", "txtInstallLeft \"1\"" })
                 Assert.Contains(shown, counters);
             DoTasks(user, 6);
+            Assert.Contains("== ActivityTask", Do("tap btnZone", "back"));
             Do("back", "menu nTask");
             Assert.Contains("txtInstallLeft \"0\"", Screen);
             Assert.Contains("toast: All task completed please try tomorrow", Do("tap btnZone"));
@@ -44,6 +45,16 @@ namespace FenvaTra.Tests
             Assert.Contains("Button btnclose", Do("tap btnZone", "back", "tapad", "back"));
             Assert.Contains("txtClickLeft \"1\"", Do("tap btnclose"));
             Assert.Equal("0.25", Earned(user, "EnClick"));
+        }
+
+        [Fact]
+        public void ABannerTapCompletesNoInstallTaskAfterAClickTaskCompleted()
+        {
+            User user = SignedIn();
+            DoTasks(user, 4);
+            Assert.Contains("toast: Task completed", Do("menu nTask", "tap btnZone", "back", "tapad", "wait 41"));
+            Assert.DoesNotContain("toast: Task completed", Do("tap btncls", "tap btnZone", "back", "tapad", "wait 3"));
+            Assert.Equal("0.00", Earned(user, "EnInstall"));
         }
 
         [Fact]
