@@ -227,11 +227,13 @@ namespace Android.Host
             return found;
         }
 
-        internal static bool Granted(string permission) =>
-            File.Exists(Path.Combine(data, "grants")) && File.ReadAllLines(Path.Combine(data, "grants")).Contains(permission);
+        /// <summary>The permissions that one answer file under the phone's data holds, a line each.</summary>
+        static string[] Answers(string file) =>
+            File.Exists(Path.Combine(data, file)) ? File.ReadAllLines(Path.Combine(data, file)) : new string[0];
 
-        internal static int Denials(string permission) =>
-            File.Exists(Path.Combine(data, "denials")) ? File.ReadAllLines(Path.Combine(data, "denials")).Count(p => p == permission) : 0;
+        internal static bool Granted(string permission) => Answers("grants").Contains(permission);
+
+        internal static int Denials(string permission) => Answers("denials").Count(p => p == permission);
 
         /// <summary>From API 30 a second denial is final, as on Android 11: no prompt is shown again.</summary>
         internal static bool Final(string permission) => (int)OS.Build.VERSION.SdkInt >= 30 && Denials(permission) >= 2;
