@@ -41,15 +41,15 @@ namespace FenvaTra.Activities
 					Toast.MakeText(this, "Mobilenumber is not valid", ToastLength.Short).Show();
 					return;
 				}
-				bool passs = isValidPassword(Pass.Text);
-				if (!passs)
+				bool ReqPassword = isValidPassword(Pass.Text);
+				if (!ReqPassword)
 				{
 					Toast.MakeText(this, "Password is not valid", ToastLength.Long).Show();
 					return;
 				}
 
-				bool passsm = isValidPassMatch(Pass.Text, CPass.Text);
-				if (!passsm)
+				bool ReqPassMatch = isValidPassMatch(Pass.Text, CPass.Text);
+				if (!ReqPassMatch)
 				{
 					Toast.MakeText(this, "Password does not Match", ToastLength.Long).Show();
 					return;
@@ -68,11 +68,11 @@ namespace FenvaTra.Activities
 				register_params.Put("FirstName", FName.Text.Trim());
 				register_params.Put("mUserEmail", "");
 				register_params.Put("LastName", "");
-				string ress = Utility.ReadPostData(register_url, register_params);
-				JSONObject jobj = new JSONObject(ress);
-				string flagv = jobj.GetString("flag");
+				string response = Utility.ReadPostData(register_url, register_params);
+				JSONObject jobj = new JSONObject(response);
+				string flag = jobj.GetString("flag");
 
-				if (flagv == "0")
+				if (flag == "0")
 				{
 					Utility.UsrReferal = jobj.GetString("mUsrReferal");
 					Utility.UserId = jobj.GetString("mUsr");
@@ -80,10 +80,10 @@ namespace FenvaTra.Activities
 					StartActivity(typeof(ActivitySignIn));
 					return;
 				}
-				else if (flagv=="1")
+				else if (flag=="1")
                 {
-                    string chk = jobj.GetString("info").ToString();
-                    if (chk == "Parent is not Available.")
+                    string info = jobj.GetString("info").ToString();
+                    if (info == "Parent is not Available.")
                     {
                         Toast.MakeText(this, "Referal code is not valid", ToastLength.Short).Show();
                         return;

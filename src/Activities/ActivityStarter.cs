@@ -32,9 +32,9 @@ namespace FenvaTra.Activities
             {
                 if (CheckSelfPermission(Manifest.Permission.ReadPhoneState) != Permission.Granted)
                 {
-                    int REQUEST_LOCATION = 0;
-                    string[] PERMISSIONS_LOCATION = { Manifest.Permission.ReadPhoneState };
-                    RequestPermissions(PERMISSIONS_LOCATION, REQUEST_LOCATION);
+                    int REQUEST_READ_PHONE_STATE = 0;
+                    string[] PERMISSIONS_READ_PHONE_STATE = { Manifest.Permission.ReadPhoneState };
+                    RequestPermissions(PERMISSIONS_READ_PHONE_STATE, REQUEST_READ_PHONE_STATE);
                 }
            
                 else {
@@ -63,9 +63,9 @@ namespace FenvaTra.Activities
                 Toast.MakeText(this, "Please allow permission first", ToastLength.Long).Show();
                 if (ShouldShowRequestPermissionRationale(Manifest.Permission.ReadPhoneState))
                 {
-                    int REQUEST_LOCATION = 0;
-                    string[] PERMISSIONS_LOCATION = { Manifest.Permission.ReadPhoneState };
-                    RequestPermissions(PERMISSIONS_LOCATION, REQUEST_LOCATION);
+                    int REQUEST_READ_PHONE_STATE = 0;
+                    string[] PERMISSIONS_READ_PHONE_STATE = { Manifest.Permission.ReadPhoneState };
+                    RequestPermissions(PERMISSIONS_READ_PHONE_STATE, REQUEST_READ_PHONE_STATE);
                 }
             }
           else

@@ -24,14 +24,14 @@ namespace FenvaTra.Activities
             Utility.con = this;
             adViewContainer = FindViewById<Android.Widget.LinearLayout>(Resource.Id.bannerTask);
             SetValue();
-            var btnZoneBangla = FindViewById<Android.Widget.Button>(Resource.Id.btnZone);
+            var btnZone = FindViewById<Android.Widget.Button>(Resource.Id.btnZone);
 
             Android.Gms.Ads.AdView mAdView = Utility.LoadBanner(this);
             adViewContainer.AddView(mAdView);
 
             // Only the earning screen is opened while at least one task type has work left; the
             // interstitial is requested after the earning screen starts.
-            btnZoneBangla.Click += delegate {
+            btnZone.Click += delegate {
                 if (TotalRemain == 0)
                 {
                     Toast.MakeText(this, "All task completed please try tomorrow", ToastLength.Short).Show();
@@ -64,10 +64,10 @@ namespace FenvaTra.Activities
             var txtInstallLeft = FindViewById<Android.Widget.TextView>(Resource.Id.txtInstallLeft);
             sm = new FenvaTra.Class.SessionManagerLogin(this);
             string URL = Utility.API_URL + "TaskResult";
-            var authorization = new Org.Json.JSONObject();
-            authorization.Put("mUsr", sm.getSavedUserId());
-            authorization.Put("Challenge", "challenge1");
-            string strJSON = Utility.ReadPostData(URL, authorization);
+            var json = new Org.Json.JSONObject();
+            json.Put("mUsr", sm.getSavedUserId());
+            json.Put("Challenge", "challenge1");
+            string strJSON = Utility.ReadPostData(URL, json);
             JSONObject jsonObj = new JSONObject(strJSON);
             // A "flag" key marks an error reply; then no counters are set and TotalRemain stays 0,
             // so the earning button only shows the completed message.

@@ -58,9 +58,9 @@ namespace FenvaTra.Activities
 
             navView = FindViewById<NavigationView>(Resource.Id.nav_view);
 
-            ActionBarDrawerToggle mdt = new ActionBarDrawerToggle(this, DLayout, toolbar, Resource.String.open_drawer, Resource.String.close_drawer);
-            DLayout.SetDrawerListener(mdt);
-            mdt.SyncState();
+            ActionBarDrawerToggle drawerToggle = new ActionBarDrawerToggle(this, DLayout, toolbar, Resource.String.open_drawer, Resource.String.close_drawer);
+            DLayout.SetDrawerListener(drawerToggle);
+            drawerToggle.SyncState();
 
 
 
