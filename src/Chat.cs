@@ -34,7 +34,7 @@ namespace FenvaTra
             // History is fetched before the adapter is built, so the list shows it on first
             // display.
             SetValue();
-            ChatAdapter mylist = new ChatAdapter(Activity, Chatlist, Activity);
+            ChatAdapter adapter = new ChatAdapter(Activity, Chatlist, Activity);
             ListView listview = view.FindViewById<ListView>(Resource.Id.lstviewMessages);
             EditText Message = view.FindViewById<EditText>(Resource.Id.edtTxtMessage);
             Button sentmessage = view.FindViewById<Button>(Resource.Id.btnSendButton);
@@ -52,15 +52,15 @@ namespace FenvaTra
                     // This reply must carry "flag"; GetString throws a JSONException if it is
                     // absent. "01" is a generic error, "1" shows the server's info, and any other
                     // value counts as sent.
-                    JSONObject te = new JSONObject(result);
-                    string flag = te.GetString("flag");
+                    JSONObject reader = new JSONObject(result);
+                    string flag = reader.GetString("flag");
                     if (flag == "01")
                     {
                         Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
                     }
                     else if (flag == "1")
                     {
-                        Toast.MakeText(Utility.con, te.GetString("info"), ToastLength.Short).Show();
+                        Toast.MakeText(Utility.con, reader.GetString("info"), ToastLength.Short).Show();
                     }
                     else
                     {
@@ -88,7 +88,7 @@ namespace FenvaTra
                     }
                 }
             };
-            listview.Adapter = mylist;
+            listview.Adapter = adapter;
             // An interstitial load is started every time the view is created.
             Utility.LoadInterestitial(Utility.con);
             return view;
@@ -110,10 +110,10 @@ namespace FenvaTra
             JSONObject json = new JSONObject();
             json.Put("signinId", sm.getSavedUserName());
             string result = Utility.ReadPostData(Url, json);
-            JSONObject te = new JSONObject(result);
-            if (te.Has("flag"))
+            JSONObject reader = new JSONObject(result);
+            if (reader.Has("flag"))
             {
-                string flag = te.GetString("flag");
+                string flag = reader.GetString("flag");
                 if (flag == "01")
                 {
                     Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
@@ -121,7 +121,7 @@ namespace FenvaTra
                 }
                 else if (flag == "1")
                 {
-                    Toast.MakeText(Utility.con, te.GetString("info"), ToastLength.Short).Show();
+                    Toast.MakeText(Utility.con, reader.GetString("info"), ToastLength.Short).Show();
                     return;
                 }
             }
@@ -129,12 +129,12 @@ namespace FenvaTra
             {
                 try
                 {
-                    JSONArray joka = te.GetJSONArray("ChatHistoryList");
-                    if (joka != null)
+                    JSONArray jsonArray = reader.GetJSONArray("ChatHistoryList");
+                    if (jsonArray != null)
                     {
-                        for (int i = 0; i < joka.Length(); i++)
+                        for (int i = 0; i < jsonArray.Length(); i++)
                         {
-                            JSONObject resultObj = joka.GetJSONObject(i);
+                            JSONObject resultObj = jsonArray.GetJSONObject(i);
                             ChatModel obj = new ChatModel();
                             obj.txtFrom = resultObj.GetString("txtFrom");
                             obj.txtTo = resultObj.GetString("txtTo");

@@ -69,12 +69,12 @@ namespace FenvaTra
             json.Put("Enamt", Amount.Text);
             json.Put("signinId", sm.getSavedUserName());
             string result = Utility.ReadPostData(Url, json);
-            JSONObject te = new JSONObject(result);
+            JSONObject reader = new JSONObject(result);
             // "01" and "1" are failures. Any other flag value shows the server's info at long
             // length. A reply without "flag" shows nothing, and the amount field is never cleared.
-            if (te.Has("flag"))
+            if (reader.Has("flag"))
             {
-                string flag = te.GetString("flag");
+                string flag = reader.GetString("flag");
                 if (flag == "01")
                 {
                     Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Long).Show();
@@ -82,12 +82,12 @@ namespace FenvaTra
                 }
                 else if (flag == "1")
                 {
-                    Toast.MakeText(Utility.con, te.GetString("info"), ToastLength.Short).Show();
+                    Toast.MakeText(Utility.con, reader.GetString("info"), ToastLength.Short).Show();
                     return;
                 }
                 else
                 {
-                    Toast.MakeText(Utility.con, te.GetString("info"), ToastLength.Long).Show();
+                    Toast.MakeText(Utility.con, reader.GetString("info"), ToastLength.Long).Show();
                 }
             }
         }

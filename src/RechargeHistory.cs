@@ -40,9 +40,9 @@ namespace FenvaTra
                 return;
             };
             
-            PaytmHistoryAdapter mylist = new PaytmHistoryAdapter(Activity, historylist, Activity);
+            PaytmHistoryAdapter adapter = new PaytmHistoryAdapter(Activity, historylist, Activity);
             ListView listview = view.FindViewById<ListView>(Resource.Id.listView1);
-            listview.Adapter = mylist;
+            listview.Adapter = adapter;
             Utility.LoadInterestitial(Utility.con);
 
             return view;
@@ -61,12 +61,12 @@ namespace FenvaTra
             // Keyed by the saved user id, while chat and recharge also send the saved user name.
             json.Put("mUsr", sm.getSavedUserId());
             string result = Utility.ReadPostData(Url, json);
-            JSONObject te = new JSONObject(result);
+            JSONObject reader = new JSONObject(result);
             // A reply carrying "flag" has no list; flags other than "01" and "1" leave it empty
             // silently.
-            if (te.Has("flag"))
+            if (reader.Has("flag"))
             {
-                string flag = te.GetString("flag");
+                string flag = reader.GetString("flag");
                 if (flag == "01")
                 {
                     Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
@@ -74,7 +74,7 @@ namespace FenvaTra
                 }
                 else if (flag == "1")
                 {
-                    Toast.MakeText(Utility.con, te.GetString("info"), ToastLength.Short).Show();
+                    Toast.MakeText(Utility.con, reader.GetString("info"), ToastLength.Short).Show();
                     return;
                 }
             }
@@ -82,12 +82,12 @@ namespace FenvaTra
             {
                 try
                 {
-                    JSONArray joka = te.GetJSONArray("WdAppealList");
-                    if (joka != null)
+                    JSONArray jsonArray = reader.GetJSONArray("WdAppealList");
+                    if (jsonArray != null)
                     {
-                        for (int i = 0; i < joka.Length(); i++)
+                        for (int i = 0; i < jsonArray.Length(); i++)
                         {
-                            JSONObject resultObj = joka.GetJSONObject(i);
+                            JSONObject resultObj = jsonArray.GetJSONObject(i);
                             PaytmModel obj = new PaytmModel();
                             // Only the exact string "false" maps to false; any other value, such
                             // as "False" or "0", counts as given.

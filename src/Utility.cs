@@ -161,8 +161,8 @@ namespace FenvaTra
             BnrAd.AdSize = AdSize.Banner;
             Banneradlistener ban = new Banneradlistener();
             BnrAd.AdListener = ban;
-            AdRequest chk = new AdRequest.Builder().AddTestDevice("YOUR_TEST_DEVICE_ID").Build();
-            BnrAd.LoadAd(chk);
+            AdRequest adRequest = new AdRequest.Builder().AddTestDevice("YOUR_TEST_DEVICE_ID").Build();
+            BnrAd.LoadAd(adRequest);
             return BnrAd;
         }
 
@@ -197,7 +197,7 @@ namespace FenvaTra
 
             string url = API_URL + "AlternateDt";
             JSONObject json = new JSONObject();
-            SessionManagerToken sbj = new SessionManagerToken(con);
+            SessionManagerToken smToken = new SessionManagerToken(con);
             json.Put("mUsr", sm.getSavedUserId());
             json.Put("Alter", encryptedValue);
             var response = ReadPostDataAppOnDate(url, json);
@@ -207,7 +207,7 @@ namespace FenvaTra
 
             if (reader.Has("flag") && reader.GetString("flag") == "Yes")
             {
-                sbj.setRandomKey(encryptedValue);
+                smToken.setRandomKey(encryptedValue);
 
                 String content = "";
                 var admin = API_URL + "mbApauthTokn";
@@ -231,7 +231,7 @@ namespace FenvaTra
                 JSONObject reader1 = new JSONObject(content);
 
                 if (reader1.Has("access_token"))
-                    sbj.setToken(reader1.GetString("access_token"));
+                    smToken.setToken(reader1.GetString("access_token"));
             }
 
         }

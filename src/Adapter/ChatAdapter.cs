@@ -13,12 +13,12 @@ namespace FenvaTra.Adapter
     class ChatAdapter : BaseAdapter
     {
         private Context context;
-        private System.Collections.Generic.List<ChatModel> _catList;
+        private System.Collections.Generic.List<ChatModel> _chatList;
         private Activity _activity;
-        public ChatAdapter(Context context, List<ChatModel> catList, Activity activity)
+        public ChatAdapter(Context context, List<ChatModel> chatList, Activity activity)
         {
             this.context = context;
-            _catList = catList;
+            _chatList = chatList;
             _activity = activity;
         }
         public override Java.Lang.Object GetItem(int position)
@@ -36,15 +36,15 @@ namespace FenvaTra.Adapter
             View renewView = inflater.Inflate(Resource.Layout.chatitem, parent, false);
             LinearLayout LLTO = renewView.FindViewById<LinearLayout>(Resource.Id.LLTO);
             LinearLayout LLFrom = renewView.FindViewById<LinearLayout>(Resource.Id.LLFrom);
-            var from = ((ChatModel)_catList[position]).txtFrom.ToString();
+            var from = ((ChatModel)_chatList[position]).txtFrom.ToString();
             if (from == "Admin")
             {
                 LLFrom.Visibility = ViewStates.Visible;
                 LLTO.Visibility = ViewStates.Gone;
                 TextView txt = renewView.FindViewById<TextView>(Resource.Id.txtFrom);
                 TextView txt_timeF = renewView.FindViewById<TextView>(Resource.Id.txt_timeF);
-                txt.Text = ((ChatModel)_catList[position]).txt.ToString();
-                txt_timeF.Text = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
+                txt.Text = ((ChatModel)_chatList[position]).txt.ToString();
+                txt_timeF.Text = DateTime.ParseExact(_chatList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
 
             }
             else
@@ -53,8 +53,8 @@ namespace FenvaTra.Adapter
                 LLTO.Visibility = ViewStates.Visible;
                 TextView txt = renewView.FindViewById<TextView>(Resource.Id.txtTo);
                 TextView txt_time = renewView.FindViewById<TextView>(Resource.Id.txt_time);
-                txt.Text = ((ChatModel)_catList[position]).txt.ToString();
-                txt_time.Text = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
+                txt.Text = ((ChatModel)_chatList[position]).txt.ToString();
+                txt_time.Text = DateTime.ParseExact(_chatList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
             }
             return renewView;
         }
@@ -62,7 +62,7 @@ namespace FenvaTra.Adapter
         {
             get
             {
-                return _catList.Count;
+                return _chatList.Count;
             }
         }
     }

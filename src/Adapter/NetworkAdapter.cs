@@ -37,7 +37,7 @@ namespace FenvaTra.Adapter
             TextView txtChildCount = renewView.FindViewById<TextView>(Resource.Id.txtChildCount);
 
             txtChildCount.Text = _networkList[position].ChildCount;
-            txtName.Text = _networkList[position].ChaildName;
+            txtName.Text = _networkList[position].ChildName;
             txtChild.Text = _networkList[position].child;
             return renewView;
 

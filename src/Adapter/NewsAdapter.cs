@@ -18,12 +18,12 @@ namespace FenvaTra.Adapter
     class NewsAdapter :BaseAdapter
     {
         Context context;
-        List<string> _catList;
+        List<string> _newsList;
         Activity _activity;
-        public NewsAdapter(List<string> catList, Activity activity)
+        public NewsAdapter(List<string> newsList, Activity activity)
         {
             context = activity;
-            _catList = catList;
+            _newsList = newsList;
             _activity = activity;
         }
 
@@ -41,12 +41,12 @@ namespace FenvaTra.Adapter
             var layoutInflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
             var view = layoutInflater.Inflate(Resource.Layout.NewsList, parent, false);
             var text = view.FindViewById<TextView>(Resource.Id.txtData);
-            text.Text = _catList[position].ToString();
+            text.Text = _newsList[position].ToString();
             return view;
         }
         public override int Count
         {
-            get { return _catList.Count; }
+            get { return _newsList.Count; }
         }
     }
     class NewsAdapterViewHolder : Java.Lang.Object

@@ -11,12 +11,12 @@ namespace FenvaTra.Adapter
     class PaytmHistoryAdapter :BaseAdapter
     {
         Context context;
-        List<PaytmModel> _catList;
+        List<PaytmModel> _historyList;
         Activity _activity;
-        public PaytmHistoryAdapter(Context context, List<PaytmModel> catList, Activity activity)
+        public PaytmHistoryAdapter(Context context, List<PaytmModel> historyList, Activity activity)
         {
             this.context = context;
-            _catList = catList;
+            _historyList = historyList;
             _activity = activity;
         }
 
@@ -37,8 +37,8 @@ namespace FenvaTra.Adapter
             var txt = view.FindViewById<TextView>(Resource.Id.txtMbNo);
             var txtst = view.FindViewById<TextView>(Resource.Id.txtStatus);
             var txtdt = view.FindViewById<TextView>(Resource.Id.txtDate);
-            bool Givenbool = _catList[position].IsGiven;
-            DateTime dt = DateTime.ParseExact(_catList[position].Date, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture);
+            bool Givenbool = _historyList[position].IsGiven;
+            DateTime dt = DateTime.ParseExact(_historyList[position].Date, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture);
             if (Givenbool)
             {
                 txtst.Text = "Success";
@@ -49,13 +49,13 @@ namespace FenvaTra.Adapter
             }
 
             txtdt.Text= dt.ToString();
-            text.Text = _catList[position].ReqstAmt.ToString();
-            txt.Text = _catList[position].No.ToString();
+            text.Text = _historyList[position].ReqstAmt.ToString();
+            txt.Text = _historyList[position].No.ToString();
             return view;
         }
         public override int Count
         {
-            get { return _catList.Count; }
+            get { return _historyList.Count; }
         }
     }
     class PaytmHistoryAdapterViewHolder : Java.Lang.Object

@@ -69,11 +69,11 @@ namespace FenvaTra.Fragment
                         ListModel listModel = new ListModel();
 
                         string ChildCount = reader1.GetString("mUsr");
-                        string ChaildName = reader1.GetString("mUsrName");
+                        string ChildName = reader1.GetString("mUsrName");
                         string child = reader1.GetString("child");
 
                         listModel.ChildCount = reader1.GetString("mUsr");
-                        listModel.ChaildName = reader1.GetString("mUsrName");
+                        listModel.ChildName = reader1.GetString("mUsrName");
                         listModel.child = reader1.GetString("child");
                         networklist.Add(listModel);
                     }

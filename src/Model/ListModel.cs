@@ -13,7 +13,7 @@ namespace FenvaTra.Model
     public class ListModel
     {
         public string ChildCount { get; set; }
-        public string ChaildName { get; set; }
+        public string ChildName { get; set; }
         public string child { get; set; }
     }
 }
