@@ -29,7 +29,7 @@ namespace FenvaTra
             Android.Gms.Ads.AdView adview = Utility.LoadBanner(Utility.con);
             layout.AddView(adview);
 
-            removeads.Alpha = (float)0.5;
+            removeads.Alpha = 0.5f;
             removeads.Click += delegate
             {
                 return;

@@ -34,7 +34,7 @@ namespace FenvaTra
              LinearLayout layout = (LinearLayout)view.FindViewById(Resource.Id.linearLayout1);
             Android.Gms.Ads.AdView adview = Utility.LoadBanner(Utility.con);
             layout.AddView(adview);
-            removeads.Alpha = (float)0.5;
+            removeads.Alpha = 0.5f;
             removeads.Click += delegate
             {
                 return;

@@ -257,13 +257,11 @@ namespace FenvaTra
 
                         if (addType.Equals("Interstial"))
                         {
-                            var FullPageAddKey = addReader.GetString("advrtCode");
-                            str_full = FullPageAddKey;
+                            str_full = addReader.GetString("advrtCode");
                         }
                         if (addType.Equals("Banner"))
                         {
-                            var BnrPageAddKey = addReader.GetString("advrtCode");
-                            bannerAds = BnrPageAddKey;
+                            bannerAds = addReader.GetString("advrtCode");
                         }
                     }
                 }
@@ -321,7 +319,7 @@ namespace FenvaTra
                             Task = "";
                             AdType = "";
                             OpenPopup(Isdone);
-                            Toast.MakeText(con, "" + reader.GetString("info") + "", ToastLength.Short).Show();
+                            Toast.MakeText(con, reader.GetString("info"), ToastLength.Short).Show();
                             Looper.Loop();
                         }
                         else

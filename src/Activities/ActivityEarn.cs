@@ -286,7 +286,7 @@ namespace FenvaTra.Activities
 
         protected override void OnProgressUpdate(params int[] values)
         {
-            int progress = cnt - int.Parse(values[0].ToString());
+            int progress = cnt - values[0];
             mtv.Text = progress.ToString();
             Log.Error("lv==", "" + values[0]);
         }

@@ -56,8 +56,6 @@ namespace FenvaTra.Activities
 				}
 
 
-				string mUsr = MobileNumber.Text.Trim();
-				string mUsrRefal = Referal.Text.Trim();
 				string register_url = Utility.API_URL + "SignUp";
 				JSONObject register_params = new JSONObject();
 
@@ -82,7 +80,7 @@ namespace FenvaTra.Activities
 				}
 				else if (flag=="1")
                 {
-                    string info = jobj.GetString("info").ToString();
+                    string info = jobj.GetString("info");
                     if (info == "Parent is not Available.")
                     {
                         Toast.MakeText(this, "Referal code is not valid", ToastLength.Short).Show();

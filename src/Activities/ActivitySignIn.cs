@@ -47,12 +47,11 @@ namespace FenvaTra.Activities
                     {
                         Utility.UsrReferal = jobj_Loginsignin.GetString("mUsrReferal");
                         Utility.UserId = jobj_Loginsignin.GetString("mUsr");
-                        Utility.UserName = UserName.Text.ToString();
+                        Utility.UserName = UserName.Text;
                         Toast.MakeText(this, jobj_Loginsignin.GetString("info"), ToastLength.Short).Show();
-                        string UN = UserName.Text.ToString();
                         sm = new SessionManagerLogin(this);
-                        sm.setSavedPassword(Pass.Text.ToString());
-                        sm.setSavedUserName(UserName.Text.ToString());
+                        sm.setSavedPassword(Pass.Text);
+                        sm.setSavedUserName(UserName.Text);
                         sm.setSavedUserId(jobj_Loginsignin.GetString("mUsr"));
                         sm.setUserLoggedIn(true);
                         sm.setKEY_Referral(Utility.UsrReferal);

@@ -222,7 +222,7 @@ namespace FenvaTra.Activities
             bool isSuccess = false;
             try
             {
-                var url = Android.Net.Uri.Parse(((object)uri).ToString());
+                var url = Android.Net.Uri.Parse(uri);
                 var intent = new Intent(Intent.ActionView, url);
                 StartActivity(intent);
                 isSuccess = true;

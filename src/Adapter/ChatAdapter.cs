@@ -36,14 +36,14 @@ namespace FenvaTra.Adapter
             View renewView = inflater.Inflate(Resource.Layout.chatitem, parent, false);
             LinearLayout LLTO = renewView.FindViewById<LinearLayout>(Resource.Id.LLTO);
             LinearLayout LLFrom = renewView.FindViewById<LinearLayout>(Resource.Id.LLFrom);
-            var from = ((ChatModel)_chatList[position]).txtFrom.ToString();
+            var from = _chatList[position].txtFrom;
             if (from == "Admin")
             {
                 LLFrom.Visibility = ViewStates.Visible;
                 LLTO.Visibility = ViewStates.Gone;
                 TextView txt = renewView.FindViewById<TextView>(Resource.Id.txtFrom);
                 TextView txt_timeF = renewView.FindViewById<TextView>(Resource.Id.txt_timeF);
-                txt.Text = ((ChatModel)_chatList[position]).txt.ToString();
+                txt.Text = _chatList[position].txt;
                 txt_timeF.Text = DateTime.ParseExact(_chatList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
 
             }
@@ -53,7 +53,7 @@ namespace FenvaTra.Adapter
                 LLTO.Visibility = ViewStates.Visible;
                 TextView txt = renewView.FindViewById<TextView>(Resource.Id.txtTo);
                 TextView txt_time = renewView.FindViewById<TextView>(Resource.Id.txt_time);
-                txt.Text = ((ChatModel)_chatList[position]).txt.ToString();
+                txt.Text = _chatList[position].txt;
                 txt_time.Text = DateTime.ParseExact(_chatList[position].txttime, "dd-MM-yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt");
             }
             return renewView;

@@ -41,7 +41,7 @@ namespace FenvaTra.Adapter
             var layoutInflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
             var view = layoutInflater.Inflate(Resource.Layout.NewsList, parent, false);
             var text = view.FindViewById<TextView>(Resource.Id.txtData);
-            text.Text = _newsList[position].ToString();
+            text.Text = _newsList[position];
             return view;
         }
         public override int Count

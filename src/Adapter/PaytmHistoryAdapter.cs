@@ -50,7 +50,7 @@ namespace FenvaTra.Adapter
 
             txtdt.Text= dt.ToString();
             text.Text = _historyList[position].ReqstAmt.ToString();
-            txt.Text = _historyList[position].No.ToString();
+            txt.Text = _historyList[position].No;
             return view;
         }
         public override int Count

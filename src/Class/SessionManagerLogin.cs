@@ -55,13 +55,11 @@ namespace FenvaTra.Class
         // cet User name
         public string getSavedUserName()
         {
-            string userName = pref.GetString(KEY_USER_NAME, "");
-            return userName;
+            return pref.GetString(KEY_USER_NAME, "");
         }
         public string getSavedUserId()
         {
-            string userName = pref.GetString(KEY_USER_Id, "");
-            return userName;
+            return pref.GetString(KEY_USER_Id, "");
         }
 
         // Set user password
@@ -74,8 +72,7 @@ namespace FenvaTra.Class
         // cet User password
         public string getSavedPassword()
         {
-            string pass = pref.GetString(KEY_PASSWORD, "");
-            return pass;
+            return pref.GetString(KEY_PASSWORD, "");
         }
 
         public void setKEY_Referral(string referral)
@@ -86,8 +83,7 @@ namespace FenvaTra.Class
 
         public string getKEY_Referral()
         {
-            string referral = pref.GetString(KEY_Referral, "");
-            return referral;
+            return pref.GetString(KEY_Referral, "");
         }
 
 

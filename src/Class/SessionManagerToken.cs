@@ -46,8 +46,7 @@ namespace FenvaTra.Class
         }
         public string getRandomKey()
         {
-            string userName = pref.GetString(KEY_RANDOMKEY, "");
-            return userName;
+            return pref.GetString(KEY_RANDOMKEY, "");
         }
         public void setToken(string key)
         {
@@ -56,8 +55,7 @@ namespace FenvaTra.Class
         }
         public string getToken()
         {
-            string userName = pref.GetString(KEY_TOKEN, "");
-            return userName;
+            return pref.GetString(KEY_TOKEN, "");
         }
 
         /**

@@ -68,10 +68,6 @@ namespace FenvaTra.Fragment
                         JSONObject reader1 = jsonArray.GetJSONObject(i);
                         ListModel listModel = new ListModel();
 
-                        string ChildCount = reader1.GetString("mUsr");
-                        string ChildName = reader1.GetString("mUsrName");
-                        string child = reader1.GetString("child");
-
                         listModel.ChildCount = reader1.GetString("mUsr");
                         listModel.ChildName = reader1.GetString("mUsrName");
                         listModel.child = reader1.GetString("child");

@@ -52,11 +52,11 @@ namespace FenvaTra.Fragment
             if (flag == "0")
             {
                 Utility.UsrReferal = referalcode.Text.Trim();
-                Toast.MakeText(Utility.con, "" + reader.GetString("info") + "", ToastLength.Short).Show();
+                Toast.MakeText(Utility.con, reader.GetString("info"), ToastLength.Short).Show();
                 sm.setKEY_Referral(referalcode.Text.Trim());
             }
             else if (flag == "1")
-                Toast.MakeText(Utility.con, "" + reader.GetString("info") + "", ToastLength.Short).Show();
+                Toast.MakeText(Utility.con, reader.GetString("info"), ToastLength.Short).Show();
             else
                 Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
         }
