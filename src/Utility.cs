@@ -341,7 +341,7 @@ namespace FenvaTra
         {
             // Initialize a new instance of LayoutInflater service
             Android.OS.Looper.Prepare();
-            LayoutInflater inflater = (LayoutInflater)con.GetSystemService("layout_inflater");
+            LayoutInflater inflater = (LayoutInflater)con.GetSystemService(Context.LayoutInflaterService);
 
             View customView;
             Button CloseBtn;

@@ -28,7 +28,7 @@ namespace FenvaTra.Activities
             Utility.con = this;
             // Below API 23 the permission is granted at install time, so the identifier is read
             // straight away.
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 if (CheckSelfPermission(Manifest.Permission.ReadPhoneState) != Permission.Granted)
                 {
@@ -48,7 +48,7 @@ namespace FenvaTra.Activities
 
         void getdeviceid() {
             Android.Telephony.TelephonyManager tMgr = (Android.Telephony.TelephonyManager)GetSystemService(Context.TelephonyService);
-            Utility.IMEI = (int)Build.VERSION.SdkInt >= 23 ? tMgr.GetDeviceId(0) : tMgr.DeviceId;
+            Utility.IMEI = Build.VERSION.SdkInt >= BuildVersionCodes.M ? tMgr.GetDeviceId(0) : tMgr.DeviceId;
             StartActivity(typeof(MainActivity));
         }
 

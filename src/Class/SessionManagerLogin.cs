@@ -36,7 +36,7 @@ namespace FenvaTra.Class
         public SessionManagerLogin(Context context)
         {
             this.context = context;
-            pref = this.context.GetSharedPreferences(PREF_NAME, 0);
+            pref = this.context.GetSharedPreferences(PREF_NAME, PRIVATE_MODE);
             editor = pref.Edit();
         }
 

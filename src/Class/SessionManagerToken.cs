@@ -34,7 +34,7 @@ namespace FenvaTra.Class
         public SessionManagerToken(Context context)
         {
             this.context = context;
-            pref = this.context.GetSharedPreferences(PREF_NAME, 0);
+            pref = this.context.GetSharedPreferences(PREF_NAME, PRIVATE_MODE);
             editor = pref.Edit();
         }
 

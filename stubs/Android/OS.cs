@@ -12,6 +12,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        M = 23
     }
 
     public static class Build
