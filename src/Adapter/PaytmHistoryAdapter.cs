@@ -33,8 +33,8 @@ namespace FenvaTra.Adapter
         {
             var layoutInflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
             var view = layoutInflater.Inflate(Resource.Layout.PaytmList, parent, false);
-            var text = view.FindViewById<TextView>(Resource.Id.txtRAmt);
-            var txt = view.FindViewById<TextView>(Resource.Id.txtMbNo);
+            var txtamt = view.FindViewById<TextView>(Resource.Id.txtRAmt);
+            var txtno = view.FindViewById<TextView>(Resource.Id.txtMbNo);
             var txtst = view.FindViewById<TextView>(Resource.Id.txtStatus);
             var txtdt = view.FindViewById<TextView>(Resource.Id.txtDate);
             bool Givenbool = _historyList[position].IsGiven;
@@ -49,8 +49,8 @@ namespace FenvaTra.Adapter
             }
 
             txtdt.Text= dt.ToString();
-            text.Text = _historyList[position].ReqstAmt.ToString();
-            txt.Text = _historyList[position].No;
+            txtamt.Text = _historyList[position].ReqstAmt.ToString();
+            txtno.Text = _historyList[position].No;
             return view;
         }
         public override int Count
